@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class FadeCode : MonoBehaviour
+{
+    UnityEngine.UI.Image img;
+
+    int typeOG;
+
+    bool start = false;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        img = gameObject.GetComponent<Image>();
+        startFadeTransition(2, 0);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (start)
+        {
+            if (typeOG == 0)
+            {
+                float a = img.color.a + Time.unscaledDeltaTime;
+                img.color = new Color(0f, 0f, 0f, a);
+                if (img.color.a >= 1f)
+                {
+                    start = false;
+                    SceneManager.LoadScene(sceneToLoad);
+                }
+            }
+            else if (typeOG == 1)
+            {
+                float a = img.color.a - Time.unscaledDeltaTime;
+                img.color = new Color(0f, 0f, 0f, a);
+                if (img.color.a <= 0f)
+                {
+                    start = false;
+                }
+            }
+            else if (typeOG == 2)
+            {
+                float a = img.color.a - Time.deltaTime;
+                img.color = new Color(0f, 0f, 0f, a);
+                if (img.color.a <= 0f)
+                {
+                    start = false;
+                }
+            }
+            else if (typeOG == 3)
+            {
+                float a = img.color.a + Time.deltaTime;
+                img.color = new Color(0f, 0f, 0f, a);
+                if (img.color.a >= 1f)
+                {
+                    start = false;
+                    Application.Quit();
+                }
+            }
+        }
+    }
+
+    int sceneToLoad;
+    public void startFadeTransition(int type, int SceneToLoad)
+    {
+        start = true;
+        typeOG = type;
+        sceneToLoad = SceneToLoad;
+    }
+
+    public bool returnStartState()
+    {
+        return start;
+    }
+}
