@@ -1,0 +1,107 @@
+// One game from a fresh engine and a fresh program: the example's scenes, the menu open, and the
+// console to drive it. Any exception a script throws fails the test.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Session : IDisposable
+{
+    readonly List<string> _exceptions = new List<string>();
+    readonly StringWriter _output = new StringWriter();
+    readonly StandInConsole _console;
+
+    public Session()
+    {
+        GlobalGameSettings.isSoundActive = false;
+        GlobalGameSettings.isFullScreenActive = false;
+        GlobalGameSettings.changed = false;
+        GlobalGameSettings.AllGunNames = new string[3];
+        GlobalGameSettings.KalinovUpgrades = new int[3];
+        GlobalGameSettings.AUSUpgrades = new int[3];
+        GlobalGameSettings.BuckUpgrades = new int[3];
+        StandIn.Reset();
+        Application.logMessageReceived += (condition, stackTrace, type) =>
+        {
+            if (type == LogType.Exception) _exceptions.Add(condition + "\n" + stackTrace);
+        };
+        Scenes.Register();
+        StandIn.Start(0);
+        _console = new StandInConsole(_output);
+    }
+
+    // Runs console commands; returns what they printed.
+    public string Do(params string[] commands)
+    {
+        _output.GetStringBuilder().Clear();
+        foreach (string command in commands) _console.Execute(command);
+        return _output.ToString();
+    }
+
+    public string[] Show() { return Do("show").Split('\n').Select(l => l.TrimEnd()).ToArray(); }
+
+    // The screen's line for the first active object of that name, without its indent; null when
+    // it is not on screen.
+    public string Line(string name)
+    {
+        return Show().Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + ": "));
+    }
+
+    public int Count(string name) { return Show().Count(l => l.Trim() == name || l.Trim().StartsWith(name + ": ")); }
+
+    // Runs frames until the condition holds; fails past the limit.
+    public void Until(Func<bool> condition, int maxFrames, string what)
+    {
+        for (int i = 0; i < maxFrames && !condition(); i++) Do("frames 1");
+        Assert.True(condition(), "did not happen within " + maxFrames + " frames: " + what);
+    }
+
+    // From the menu: the settings panel open after the fade.
+    public void OpenSettings()
+    {
+        Do("frames 60", "click PLAY", "frames 20");
+    }
+
+    // Settings as typed (infinite mode off) and BEGIN, until the map's HUD is ready.
+    public void Begin(int zombiesPerWave = 6, int waves = 3, int zombiesToAdd = 2)
+    {
+        OpenSettings();
+        Do("click InfiniteMode", "type InputField " + zombiesPerWave, "type InputField2 " + waves, "type InputField3 " + zombiesToAdd);
+        Do("click BEGIN");
+        Until(() => Line("GunStateText") == "GunStateText: text \"READY\"", 400, "the map loaded and the gun ready");
+    }
+
+    public Vector3 Position(string name)
+    {
+        string line = Line(name);
+        Assert.NotNull(line);
+        string[] xyz = line.Substring(line.IndexOf("at (") + 4).TrimEnd(')').Split(", ");
+        return new Vector3(float.Parse(xyz[0], System.Globalization.CultureInfo.InvariantCulture),
+            float.Parse(xyz[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xyz[2], System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    // Holds one movement key until the player has passed the coordinate, then lets go.
+    public void Walk(string key, float target)
+    {
+        bool alongX = key == "A" || key == "D";
+        bool increasing = key == "D" || key == "W";
+        Func<bool> there = () =>
+        {
+            Vector3 p = Position("Player");
+            float value = alongX ? p.x : p.z;
+            return increasing ? value >= target : value <= target;
+        };
+        Do("down " + key);
+        Until(there, 400, "the player walked with " + key + " to " + target);
+        Do("up " + key, "frames 1");
+    }
+
+    public void Dispose()
+    {
+        Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
+    }
+}
