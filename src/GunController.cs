@@ -417,10 +417,10 @@ public class GunController : MonoBehaviour {
                 if (foda == false)
                 {
                     fodaFloat2 -= Time.deltaTime;
-                    if (fodaFloat <= 0)
+                    if (fodaFloat2 <= 0)
                     {
                         foda = true;
-                        fodaFloat = 1f;
+                        fodaFloat2 = 1f;
                     }
                 }
 
@@ -448,10 +448,10 @@ public class GunController : MonoBehaviour {
                 if (foda == false)
                 {
                     fodaFloat2 -= Time.deltaTime;
-                    if (fodaFloat <= 0)
+                    if (fodaFloat2 <= 0)
                     {
                         foda = true;
-                        fodaFloat = 1f;
+                        fodaFloat2 = 1f;
                     }
                 }
 

@@ -100,6 +100,23 @@ public sealed class Session : IDisposable
         Do("up " + key, "frames 1");
     }
 
+    public string Text(string name)
+    {
+        string line = Line(name);
+        Assert.NotNull(line);
+        int start = line.IndexOf("text \"") + 6;
+        return line.Substring(start, line.IndexOf('"', start) - start);
+    }
+
+    // Clicks Fire1 until the magazine drops: the semi-auto gun takes every other click once it
+    // has fired.
+    public void Fire()
+    {
+        string before = Text("AmmoText");
+        for (int i = 0; i < 3 && Text("AmmoText") == before; i++) Do("press Fire1", "frames 12");
+        Assert.NotEqual(before, Text("AmmoText"));
+    }
+
     public void Dispose()
     {
         Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
