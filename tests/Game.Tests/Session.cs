@@ -79,7 +79,12 @@ public sealed class Session : IDisposable
     {
         string line = Line(name);
         Assert.NotNull(line);
-        string[] xyz = line.Substring(line.IndexOf("at (") + 4).TrimEnd(')').Split(", ");
+        return At(line);
+    }
+
+    static Vector3 At(string line)
+    {
+        string[] xyz = line.Substring(line.LastIndexOf("at (") + 4).TrimEnd(')').Split(", ");
         return new Vector3(float.Parse(xyz[0], System.Globalization.CultureInfo.InvariantCulture),
             float.Parse(xyz[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xyz[2], System.Globalization.CultureInfo.InvariantCulture));
     }
@@ -115,6 +120,34 @@ public sealed class Session : IDisposable
         string before = Text("AmmoText");
         for (int i = 0; i < 3 && Text("AmmoText") == before; i++) Do("press Fire1", "frames 12");
         Assert.NotEqual(before, Text("AmmoText"));
+    }
+
+    public List<(string name, Vector3 at)> Zombies()
+    {
+        return Show().Select(l => l.Trim()).Where(l => l.StartsWith("Zombie(Clone)") || l.StartsWith("RangedZombie(Clone)"))
+            .Select(l => (l.Substring(0, l.IndexOf(':')), At(l))).ToList();
+    }
+
+    // The planks still standing in that wall.
+    public int Planks(string wall)
+    {
+        string[] screen = Show();
+        int start = System.Array.FindIndex(screen, l => l.StartsWith(wall + ":"));
+        return screen.Skip(start + 1).TakeWhile(l => l.StartsWith(" ")).Count(l => l.Trim().StartsWith("Plank") && l.Trim() != "Planks");
+    }
+
+    // Aims at the nearest zombie and shoots until none is left, reloading when empty.
+    public void KillZombies(int maxShots = 60)
+    {
+        for (int shot = 0; shot < maxShots && Zombies().Count > 0; shot++)
+        {
+            Vector3 player = Position("Player");
+            Vector3 target = Zombies().OrderBy(z => (z.at - player).sqrMagnitude).First().at;
+            Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", target.x, target.z));
+            if (Text("AmmoText") == "0") Do("press R", "frames 55");
+            Do("press Fire1", "frames 8");
+        }
+        Assert.Empty(Zombies());
     }
 
     public void Dispose()
