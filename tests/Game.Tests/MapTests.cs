@@ -95,16 +95,23 @@ public class MapTests
         Assert.True(clicks >= 2, "the empty gun clicked " + clicks + " times in 2.6 s");
     }
 
-    [Fact]
-    public void J9_the_shotgun_fires_four_bullets_a_shot()
+    // The weapon crate's AUS fills the second slot; the random crate then trades it.
+    static void BuyAusThenTradeIt(Session game)
     {
-        using var game = new Session();
         game.Begin();
         game.Walk("A", -4.6f);
         game.Do("press E");
         game.Walk("D", 0);
         game.Walk("S", -4.6f);
-        game.Do("frames 110", "press E", "frames 110");
+        game.Do("frames 110", "press E", "frames 10");
+    }
+
+    [Fact]
+    public void J9_the_shotgun_fires_four_bullets_a_shot()
+    {
+        using var game = new Session();
+        BuyAusThenTradeIt(game);
+        game.Do("frames 100");
         Assert.Equal("BUCKINGTHON 300", game.Text("GunNameText"));
         game.Do("mouse 0 -30", "press Fire1");
         Assert.Equal("5", game.Text("AmmoText"));
@@ -221,12 +228,7 @@ public class MapTests
     public void With_every_slot_full_a_purchase_trades_the_equipped_gun()
     {
         using var game = new Session();
-        game.Begin();
-        game.Walk("A", -4.6f);
-        game.Do("press E");
-        game.Walk("D", 0);
-        game.Walk("S", -4.6f);
-        game.Do("frames 110", "press E", "frames 10");
+        BuyAusThenTradeIt(game);
         Assert.Equal("50", game.Text("CurrentPointsText"));
         Assert.Null(game.Line("AUS(Clone)"));
         Assert.Equal("BUCKINGTHON 300", game.Text("GunNameText"));
