@@ -41,7 +41,6 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.time = 0;
             Time.unscaledTime = 0;
-            Time.frameCount = 0;
             Screen.fullScreen = true;
             Input.Reset();
             Random.generator = new System.Random(1);
@@ -68,7 +67,6 @@ namespace UnityEngine
         // and before its Updates.
         public static void Frame(Action pointerEvent = null)
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             Time.unscaledTime += Time.unscaledDeltaTime;
             Input.BeginFrame();

@@ -71,7 +71,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return frameLength; } }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Screen
@@ -193,7 +192,6 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) { _integers[name] = value; }
         public int GetInteger(string name) { return _integers.TryGetValue(name, out int value) ? value : 0; }
-        public bool IsTriggerSet(string name) { return _triggers.Contains(name); }
         public IEnumerable<KeyValuePair<string, int>> integers { get { return _integers; } }
 
         public void SetTrigger(string name)
