@@ -193,7 +193,6 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
         [NonSerialized] internal Action startCall;
         [NonSerialized] internal Action updateCall;
-        [NonSerialized] internal bool resolved;
     }
 
     public class Transform : Component

@@ -98,10 +98,9 @@ namespace UnityEngine
             return !b.destroyed && b.enabled && b.gameObject.inScene && b.gameObject.activeInHierarchy;
         }
 
+        // Runs once for each behaviour, when it starts.
         static void Resolve(MonoBehaviour b)
         {
-            if (b.resolved) return;
-            b.resolved = true;
             MethodInfo start = Method(b.GetType(), "Start", Type.EmptyTypes);
             MethodInfo update = Method(b.GetType(), "Update", Type.EmptyTypes);
             if (start != null) b.startCall = (Action)Delegate.CreateDelegate(typeof(Action), b, start);
@@ -141,7 +140,7 @@ namespace UnityEngine
             foreach (GameObject go in SceneOrder())
             {
                 if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToArray())
+                foreach (Component c in go.components)
                 {
                     if (c is Rigidbody body) go.transform.position += body.velocity * deltaTime;
                     else if (c is NavMeshAgent agent && agent.enabled) agent.Move(deltaTime);

@@ -48,10 +48,12 @@ public sealed class Session : IDisposable
     // it is not on screen.
     public string Line(string name)
     {
-        return Show().Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + ": "));
+        return Show().Select(l => l.Trim()).FirstOrDefault(l => IsNamed(l, name));
     }
 
-    public int Count(string name) { return Show().Count(l => l.Trim() == name || l.Trim().StartsWith(name + ": ")); }
+    public int Count(string name) { return Show().Count(l => IsNamed(l.Trim(), name)); }
+
+    static bool IsNamed(string line, string name) { return line == name || line.StartsWith(name + ": "); }
 
     // Runs frames until the condition holds; fails past the limit.
     public void Until(Func<bool> condition, int maxFrames, string what)
