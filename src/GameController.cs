@@ -263,7 +263,7 @@ public class GameController : MonoBehaviour
                     }
                     else
                     {
-                        _maxZombiesPerWave = _mzpwOldValue + _zombiesToAdd;
+                        _maxZombiesPerWave = _mzpwOldValue + _zombiesToAdd * _waveNumber;
                         _waveNumber++;
 
                         if (infiniteMode)

@@ -164,6 +164,8 @@ public class GunController : MonoBehaviour {
     //4 gun encima (arma primaria)
     private void WeaponBehaviour()
     {
+        if (_gunTimer.Sinalizar()) _shot = false;
+
         //Ao clicar para atirar
         if (Input.GetButtonDown("Fire1"))
         {
@@ -243,8 +245,6 @@ public class GunController : MonoBehaviour {
 
                     _currentAmmo -= 1;
                 }
-
-                if (_gunTimer.Sinalizar()) _shot = false;
 
             }
             else if (!_reload)
@@ -473,6 +473,7 @@ public class GunController : MonoBehaviour {
     //Metodo de comportamento da shotgun
     private void WeaponBehaviour3()
     {
+        if (_gunTimer.Sinalizar()) _shot = false;
 
         //Ao clicar para atirar
         if (Input.GetButtonDown("Fire1"))
@@ -510,7 +511,9 @@ public class GunController : MonoBehaviour {
                     Instantiate(bulletPrefab,
                         _bulletSpawnPoint
                             .position,
-                        precisionBulletRotation);
+                        precisionBulletRotation)
+                        .GetComponent<BulletBehaviour>()
+                        .SetBulletDamage(damage);
 
                     for (int i = 0; i < 3; i++)
                     {
@@ -580,8 +583,6 @@ public class GunController : MonoBehaviour {
 
                     _currentAmmo -= 1;
                 }
-
-                if (_gunTimer.Sinalizar()) _shot = false;
             }
             else if (!_reload)
             {

@@ -40,7 +40,7 @@ public static class MapScene
         playerController.timeForRegen = 2;
         playerController.TimeToDeathPublic = 10;
         playerController.layerMaskToRest = 1 << RestLayer;
-        player.AddComponent<Rigidbody>();
+        player.AddComponent<Rigidbody>().drag = 5;
         Sphere(player, 0.5f, false);
         Make("GunPos", player, 0, 0.5f);
         var startingGun = Kalinov(bullet, capsule);

@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine, written for this project: sphere colliders, rigidbodies without
-// gravity or drag, raycasts, and navigation agents that walk straight to their destination.
+// Stand-in for Unity's engine, written for this project: sphere colliders, rigidbodies with drag
+// but without gravity, raycasts, and navigation agents that walk straight to their destination.
 using System;
 
 namespace UnityEngine
@@ -31,6 +31,7 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
+        public float drag { get; set; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 

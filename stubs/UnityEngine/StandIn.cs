@@ -142,7 +142,11 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
                 {
-                    if (c is Rigidbody body) go.transform.position += body.velocity * deltaTime;
+                    if (c is Rigidbody body)
+                    {
+                        body.velocity *= Mathf.Clamp01(1 - body.drag * deltaTime);
+                        go.transform.position += body.velocity * deltaTime;
+                    }
                     else if (c is NavMeshAgent agent && agent.enabled) agent.Move(deltaTime);
                     else if (c is Animator animator && animator.enabled) animator.Advance(deltaTime);
                 }

@@ -49,6 +49,10 @@ public class MapTests
         Vector3 bullet = game.Position("Bullet(Clone)");
         Assert.True(bullet.z < -2, "the bullet flies south, toward the mouse: " + bullet);
         Assert.InRange(bullet.x, 2, 4.5f);
+
+        float z = game.Position("Player").z;
+        game.Do("down D", "frames 10", "down W", "up D", "frames 20", "up W", "frames 1");
+        Assert.True(game.Position("Player").z > z + 2, "the player turned north: " + game.Position("Player"));
     }
 
     [Fact]
@@ -65,8 +69,14 @@ public class MapTests
         Assert.Equal(0, game.Count("Bullet(Clone)"));
         Assert.Equal(0, game.Count("Capsule(Clone)"));
 
-        for (int shot = 0; shot < 7; shot++) game.Fire();
-        Assert.Equal("0", game.Text("AmmoText"));
+        for (int shot = 0; shot < 7; shot++)
+        {
+            int bullets = game.Count("Bullet(Clone)");
+            game.Do("press Fire1");
+            Assert.Equal((6 - shot).ToString(), game.Text("AmmoText"));
+            Assert.Equal(bullets + 1, game.Count("Bullet(Clone)"));
+            game.Do("frames 14");
+        }
         game.Do("frames 10", "press Fire1");
         Assert.Contains("playing empty", game.Line("KALINOV"));
         Assert.Equal("0", game.Text("AmmoText"));
@@ -116,6 +126,8 @@ public class MapTests
         game.Do("mouse 0 -30", "press Fire1");
         Assert.Equal("5", game.Text("AmmoText"));
         Assert.Equal(4, game.Count("Bullet(Clone)"));
+        foreach (BulletBehaviour pellet in Object.FindObjectsOfType<BulletBehaviour>())
+            Assert.Equal(40, pellet.ReturnDamageValue());
     }
 
     [Fact]

@@ -115,13 +115,12 @@ public sealed class Session : IDisposable
         return line.Substring(start, line.IndexOf('"', start) - start);
     }
 
-    // Clicks Fire1 until the magazine drops: the semi-auto gun takes every other click once it
-    // has fired.
+    // Clicks Fire1 once and waits out the fire rate; the click takes one round.
     public void Fire()
     {
-        string before = Text("AmmoText");
-        for (int i = 0; i < 3 && Text("AmmoText") == before; i++) Do("press Fire1", "frames 12");
-        Assert.NotEqual(before, Text("AmmoText"));
+        int before = int.Parse(Text("AmmoText"));
+        Do("press Fire1", "frames 15");
+        Assert.Equal((before - 1).ToString(), Text("AmmoText"));
     }
 
     public List<(string name, Vector3 at)> Zombies()
@@ -138,16 +137,22 @@ public sealed class Session : IDisposable
         return screen.Skip(start + 1).TakeWhile(l => l.StartsWith(" ")).Count(l => l.Trim().StartsWith("Plank") && l.Trim() != "Planks");
     }
 
-    // Aims at the nearest zombie and shoots until none is left, reloading when empty.
+    // Aims at the nearest zombie within the walls' reach and shoots until none is left, reloading
+    // when empty.
     public void KillZombies(int maxShots = 60)
     {
         for (int shot = 0; shot < maxShots && Zombies().Count > 0; shot++)
         {
             Vector3 player = Position("Player");
             Vector3 target = Zombies().OrderBy(z => (z.at - player).sqrMagnitude).First().at;
+            if ((target - player).magnitude > 21)
+            {
+                Do("frames 10");
+                continue;
+            }
             Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "mouse {0} {1}", target.x, target.z));
             if (Text("AmmoText") == "0") Do("press R", "frames 55");
-            Do("press Fire1", "frames 8");
+            Do("press Fire1", "frames 12");
         }
         Assert.Empty(Zombies());
     }

@@ -16,7 +16,7 @@ public class WaveTests
     public void J16_a_cleared_wave_starts_the_next_with_more_tougher_faster_zombies_and_the_last_one_wins()
     {
         using var game = new Session();
-        game.Begin(zombiesPerWave: 1, waves: 2, zombiesToAdd: 1);
+        game.Begin(zombiesPerWave: 1, waves: 3, zombiesToAdd: 1);
         game.Until(() => AtTheNorthWall(game), 600, "the first zombie reached the north wall");
         Assert.Single(game.Zombies());
         game.KillZombies();
@@ -31,6 +31,12 @@ public class WaveTests
         }
         Assert.Null(game.Line("WinCanvas"));
         game.Until(() => game.Zombies().All(z => z.at.magnitude < 21), 400, "both zombies reached the walls");
+        game.KillZombies();
+        game.Do("frames 1");
+        Assert.Equal("3", game.Text("WaveNumberText"));
+
+        game.Until(() => game.Zombies().Count == 3, 300, "wave 3 sent three zombies");
+        Assert.Null(game.Line("WinCanvas"));
         game.KillZombies();
         game.Do("frames 1");
         Assert.NotNull(game.Line("WinCanvas"));
