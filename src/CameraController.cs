@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour
             _teleportCamera = false;
             var xDiff = gameObject.transform.position.x - _playerGo.transform.position.x;
 
-            if (xDiff >= 0.25 || xDiff <= 0.25)
+            if (xDiff >= 0.25 || xDiff <= -0.25)
             {
                 Vector3 pos = new Vector3(_playerGo.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
                 gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, pos, 0.035f);

@@ -93,7 +93,7 @@ public class GameController : MonoBehaviour
                         {
                             wavetextUsed = GameObject.Find("InputField2").transform.GetChild(1).gameObject.GetComponent<Text>().text;
                         }
-                        int inputFieldNum2 = int.Parse(wavetextUsed);
+                        int.TryParse(wavetextUsed, out int inputFieldNum2);
 
                         MapSelection mapSelectionScript = GameObject.Find("MapSelection").GetComponent<MapSelection>();
                         if (inputFieldNum2 <= 1)

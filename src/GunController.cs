@@ -274,11 +274,13 @@ public class GunController : MonoBehaviour {
     //Metodo da 4gun em baixo (arma secundaria)
     private void WeaponBehaviour2()
     {
+        if (_gunTimer.Sinalizar()) _shot = false;
+
         //Definicao de tiro semi automatico
         if (Input.GetButtonDown("Fire1"))
         {
 
-            if (_hasAmmo)
+            if (_hasAmmo && !_shot)
             {
 
                 //Toca a animacao do tiro
@@ -331,7 +333,7 @@ public class GunController : MonoBehaviour {
                 _currentAmmo -= 1;
 
             }
-            else if (!_thisAudioSource.isPlaying)
+            else if (!_hasAmmo && !_thisAudioSource.isPlaying)
             {
                 _thisAudioSource.clip = AllGunSounds[1];
                 _thisAudioSource.Play();

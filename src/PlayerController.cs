@@ -248,6 +248,8 @@ public class PlayerController : MonoBehaviour
                 speed = originalSpeedValue;
                 maxSpeed = originalMaxSpeedValue;
                 _canMove = true;
+                initiateDeathTimer = false;
+                _timeToDeath = TimeToDeathPublic;
 
                 for (int i = 0; i < 6; i++)
                 {
@@ -471,7 +473,7 @@ public class PlayerController : MonoBehaviour
                     {
                         for (int j = 0; j < dis.Length; j++)
                         {
-                            if (dis[j] < minDis)
+                            if (dis[j] != 0 && (dis[j] < minDis || minDis == 0))
                             {
                                 minDis = dis[j];
                                 index = j;
@@ -857,7 +859,7 @@ public class PlayerController : MonoBehaviour
             _equipedGun = playerGuns[0].gameObject;
             _equipedGun.GetComponent<GunController>().ChangeWeaponsHud();
         }
-        else if (Input.GetKeyDown(KeyCode.Alpha2) && _equipedGun != playerGuns[1] && _canChangeGuns)
+        else if (Input.GetKeyDown(KeyCode.Alpha2) && _equipedGun != playerGuns[1] && playerGuns[1] != null && _canChangeGuns)
         {
             _canChangeGuns = false;
             _equipedGun.GetComponent<GunController>().resetShotTrigger();
@@ -871,7 +873,7 @@ public class PlayerController : MonoBehaviour
             _equipedGun = playerGuns[1].gameObject;
             _equipedGun.GetComponent<GunController>().ChangeWeaponsHud();
         }
-        else if (Input.GetKeyDown(KeyCode.Alpha3) && _equipedGun != playerGuns[2] && perkzActivated[4] && _canChangeGuns)
+        else if (Input.GetKeyDown(KeyCode.Alpha3) && _equipedGun != playerGuns[2] && playerGuns[2] != null && perkzActivated[4] && _canChangeGuns)
         {
             _canChangeGuns = false;
             _equipedGun.GetComponent<GunController>().resetShotTrigger();

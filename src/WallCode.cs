@@ -170,7 +170,7 @@ public class WallCode : MonoBehaviour
         
         zombie.GetComponent<ZombieController>().TransitionToNewPos(newPos);
 
-        if (zombie.transform.position.x >= newPos.x - 10 || zombie.transform.position.x <= newPos.x + 10)
+        if (zombie.transform.position.x >= newPos.x - 10 && zombie.transform.position.x <= newPos.x + 10)
         {
             zombie.transform.GetChild(0).gameObject.GetComponent<ZombieAttack>().interactingWithWall = false;
             zombie.GetComponent<ZombieController>().ReturnMovement();

@@ -187,7 +187,7 @@ public class ZombieController : MonoBehaviour
                     shorterDistance = _distanceToEntryWalls[i];
                 }
             }
-            for ( int j = 0; j < 4; ++j)
+            for ( int j = 0; j < _distanceToEntryWalls.Length; ++j)
             {
                 for (int i = 0; i < _distanceToEntryWalls.Length; ++i)
                 {

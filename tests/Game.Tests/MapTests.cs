@@ -195,6 +195,8 @@ public class MapTests
     {
         using var game = new Session();
         game.Begin();
+        game.Do("press Alpha2");
+        Assert.NotNull(game.Line("KALINOV"));
         game.Walk("A", -4.6f);
         game.Do("press E", "press Q");
         Assert.Equal("AUSmp 54", game.Text("GunNameText"));
@@ -209,6 +211,12 @@ public class MapTests
         Assert.Equal("KALINOV .9", game.Text("GunNameText"));
         game.Do("frames 110");
         Assert.Equal("READY", game.Text("GunStateText"));
+
+        game.Walk("S", -12);
+        game.Walk("D", 5.6f);
+        game.Do("press E", "press Alpha3");
+        Assert.Equal("PerkImage1: image ExtraSlotIcon alpha 1", game.Line("PerkImage1"));
+        Assert.NotNull(game.Line("KALINOV"));
     }
 
     [Fact]

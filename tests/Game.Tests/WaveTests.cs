@@ -190,7 +190,13 @@ public class WaveTests
         Assert.Equal("HealthSticks: Life=3", game.Line("HealthSticks"));
         Assert.Null(game.Line("PerkImage1"));
         Assert.Equal("KALINOV .9", game.Text("GunNameText"));
-        game.Walk("W", player.z + 2);
+        game.Walk("S", -12);
+        game.Do("press E");
+        game.Walk("W", -10);
+        game.Do("press E", "frames 1");
+        Assert.Equal("PerkImage1: image SecondChanceIcon alpha 1", game.Line("PerkImage1"));
+        game.Until(() => game.Line("ReviveCanvas") != null, 1500, "the player went down again");
+        Assert.InRange(float.Parse(game.Text("TimerRevive"), System.Globalization.CultureInfo.InvariantCulture), 9.9f, 10);
     }
 
     [Fact]
