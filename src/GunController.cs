@@ -53,12 +53,12 @@ public class GunController : MonoBehaviour {
 
     public AudioClip[] AllGunSounds;
 
-    private bool foda = true;
-    private float fodaFloat = 0.08f;
-    private float fodaFloat2 = 1f;
+    private bool _canPlayEmptySound = true;
+    private float _emptySoundDelay = 0.08f;
+    private float _emptySoundDelayAuto = 1f;
 
     private bool changedReloadSpeed;
-    private bool changeShootingSpeed;
+    private bool changedShootingSpeed;
 
     private UpgradeGunScript _upgradeGunScript;
     private float _reloadSpeedOriginal;
@@ -249,21 +249,21 @@ public class GunController : MonoBehaviour {
             }
             else if (!_reload)
             {
-                if (foda == false)
+                if (_canPlayEmptySound == false)
                 {
-                    fodaFloat -= Time.deltaTime;
-                    if (fodaFloat <= 0)
+                    _emptySoundDelay -= Time.deltaTime;
+                    if (_emptySoundDelay <= 0)
                     {
-                        foda = true;
-                        fodaFloat = 0.08f;
+                        _canPlayEmptySound = true;
+                        _emptySoundDelay = 0.08f;
                     }
                 }
 
-                if (foda == true && !_thisAudioSource.isPlaying)
+                if (_canPlayEmptySound == true && !_thisAudioSource.isPlaying)
                 {
                     _thisAudioSource.clip = AllGunSounds[1];
                     _thisAudioSource.Play();
-                    foda = false;
+                    _canPlayEmptySound = false;
                 }
             }
 
@@ -416,21 +416,21 @@ public class GunController : MonoBehaviour {
             }
             else if (!_reload)
             {
-                if (foda == false)
+                if (_canPlayEmptySound == false)
                 {
-                    fodaFloat2 -= Time.deltaTime;
-                    if (fodaFloat2 <= 0)
+                    _emptySoundDelayAuto -= Time.deltaTime;
+                    if (_emptySoundDelayAuto <= 0)
                     {
-                        foda = true;
-                        fodaFloat2 = 1f;
+                        _canPlayEmptySound = true;
+                        _emptySoundDelayAuto = 1f;
                     }
                 }
 
-                if (foda == true && !_thisAudioSource.isPlaying)
+                if (_canPlayEmptySound == true && !_thisAudioSource.isPlaying)
                 {
                     _thisAudioSource.clip = AllGunSounds[1];
                     _thisAudioSource.Play();
-                    foda = false;
+                    _canPlayEmptySound = false;
                     return;
                 }
             }
@@ -447,21 +447,21 @@ public class GunController : MonoBehaviour {
 
             if (!_reload)
             {
-                if (foda == false)
+                if (_canPlayEmptySound == false)
                 {
-                    fodaFloat2 -= Time.deltaTime;
-                    if (fodaFloat2 <= 0)
+                    _emptySoundDelayAuto -= Time.deltaTime;
+                    if (_emptySoundDelayAuto <= 0)
                     {
-                        foda = true;
-                        fodaFloat2 = 1f;
+                        _canPlayEmptySound = true;
+                        _emptySoundDelayAuto = 1f;
                     }
                 }
 
-                if (foda == true && !_thisAudioSource.isPlaying)
+                if (_canPlayEmptySound == true && !_thisAudioSource.isPlaying)
                 {
                     _thisAudioSource.clip = AllGunSounds[1];
                     _thisAudioSource.Play();
-                    foda = false;
+                    _canPlayEmptySound = false;
                 }
             }
 
@@ -588,21 +588,21 @@ public class GunController : MonoBehaviour {
             }
             else if (!_reload)
             {
-                if (foda == false)
+                if (_canPlayEmptySound == false)
                 {
-                    fodaFloat -= Time.deltaTime;
-                    if (fodaFloat <= 0)
+                    _emptySoundDelay -= Time.deltaTime;
+                    if (_emptySoundDelay <= 0)
                     {
-                        foda = true;
-                        fodaFloat = 0.08f;
+                        _canPlayEmptySound = true;
+                        _emptySoundDelay = 0.08f;
                     }
                 }
 
-                if (foda == true && !_thisAudioSource.isPlaying)
+                if (_canPlayEmptySound == true && !_thisAudioSource.isPlaying)
                 {
                     _thisAudioSource.clip = AllGunSounds[1];
                     _thisAudioSource.Play();
-                    foda = false;
+                    _canPlayEmptySound = false;
                 }
             }
 
@@ -668,17 +668,17 @@ public class GunController : MonoBehaviour {
     public string[] ReturnWeaponsHudVars()
     {
         //Definicao das variaveis de check de isReloading e isChanging
-        float checkFloat = 0;
+        float gunState = 0;
 
         if (_reload)
-            checkFloat = 1;
+            gunState = 1;
         else if (_changing)
-            checkFloat = 2;
+            gunState = 2;
 
         //Array de string
         string[] gunUIArray = {
             maxAmmo.ToString(), _currentAmmo.ToString(),
-            _extraMags.ToString(), checkFloat.ToString(),
+            _extraMags.ToString(), gunState.ToString(),
             gameObject.name, shootTypeString
         };
 
@@ -698,13 +698,13 @@ public class GunController : MonoBehaviour {
 
     public void ChangeShootingSpeedPerk()
     {
-        if (!changeShootingSpeed)
+        if (!changedShootingSpeed)
         {
             var shootingSpeedPercentage = rateOfFire * 0.02f;
 
             rateOfFire = rateOfFire - shootingSpeedPercentage;
 
-            changeShootingSpeed = true;
+            changedShootingSpeed = true;
         }
     }
 
@@ -790,7 +790,7 @@ public class GunController : MonoBehaviour {
             reloadTime = _reloadSpeedOriginal;
         }
 
-        if (changeShootingSpeed == true)
+        if (changedShootingSpeed == true)
         {
             rateOfFire = _rateOfFireOriginal;
         }
