@@ -421,11 +421,9 @@ public class GameController : MonoBehaviour
         GlobalGameSettings.isSoundActive = toChange;
         var audioObjects = FindObjectsOfType<AudioSource>();
 
-        AudioSource[] auS = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
-
         for(int i = 0; i<audioObjects.Length;i++)
         {
-            auS[i].mute = !toChange;
+            audioObjects[i].mute = !toChange;
         }
     }
 
@@ -446,7 +444,7 @@ public class GameController : MonoBehaviour
         InputField inputField1 = GameObject.Find("InputField").GetComponent<InputField>();
         InputField inputField2 = GameObject.Find("InputField2").GetComponent<InputField>();
         InputField inputField3 = GameObject.Find("InputField3").GetComponent<InputField>();
-        Toggle inputField4 = GameObject.Find("ZombieAdd").transform.GetChild(0).gameObject.GetComponent<Toggle>();
+        Toggle zombieAddToggle = GameObject.Find("ZombieAdd").transform.GetChild(0).gameObject.GetComponent<Toggle>();
 
         if(inputField1.interactable != !infiniteMode)
         {
@@ -458,9 +456,9 @@ public class GameController : MonoBehaviour
             inputField2.interactable = !infiniteMode;
         }
 
-        if(inputField4.interactable != !infiniteMode)
+        if(zombieAddToggle.interactable != !infiniteMode)
         {
-            inputField4.interactable = !infiniteMode;
+            zombieAddToggle.interactable = !infiniteMode;
         }
 
         if(infiniteMode)
@@ -468,13 +466,13 @@ public class GameController : MonoBehaviour
             inputField1.text = "";
             inputField2.text = "";
             inputField3.text = "";
-            inputField4.isOn = infiniteMode;
+            zombieAddToggle.isOn = infiniteMode;
 
             inputField3.interactable = !infiniteMode;
         }
         else
         {
-            if(inputField4.isOn)
+            if(zombieAddToggle.isOn)
             {
                 inputField3.interactable = true;
             }
