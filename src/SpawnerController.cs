@@ -9,11 +9,11 @@ public class SpawnerController : MonoBehaviour
     public int speedModifierPerWave = 2;
 
     private bool _active;
-    private float _savedTtsa;
+    private float _savedTimeToSpawnAnother;
 
     void Start()
     {
-        _savedTtsa = timeToSpawnAnother;
+        _savedTimeToSpawnAnother = timeToSpawnAnother;
         _gc = GameObject.Find("GameController").GetComponent<GameController>();
     }
     private void Update()
@@ -23,7 +23,7 @@ public class SpawnerController : MonoBehaviour
             if(timeToSpawnAnother > 0 && canISpawn())
                 timeToSpawnAnother -= Time.deltaTime;
             else
-                timeToSpawnAnother = _savedTtsa;
+                timeToSpawnAnother = _savedTimeToSpawnAnother;
 
             if (timeToSpawnAnother <= 0 && canISpawn())
             {
@@ -41,7 +41,7 @@ public class SpawnerController : MonoBehaviour
                     zombieSpawned.GetComponent<ZombieController>().ModifySpeed(speedToAdd);
                 }
 
-                timeToSpawnAnother = _savedTtsa;
+                timeToSpawnAnother = _savedTimeToSpawnAnother;
                 _gc.DecreaseZombieCount();
             }
         }
@@ -49,7 +49,7 @@ public class SpawnerController : MonoBehaviour
 
     public void ActivateSpawn()
     {
-        timeToSpawnAnother = _savedTtsa;
+        timeToSpawnAnother = _savedTimeToSpawnAnother;
         _active = true;
     }
 
@@ -60,6 +60,6 @@ public class SpawnerController : MonoBehaviour
 
     private bool canISpawn()
     {
-        return (_gc != null && _gc.GetComponent<GameController>().ReturnCanSpawnState());
+        return (_gc != null && _gc.ReturnCanSpawnState());
     }
 }
