@@ -558,9 +558,7 @@ public class PlayerController : MonoBehaviour
             {
                 if (playerGuns[i] == null)
                 {
-                    Quaternion rgt = new Quaternion(gameObject.transform.rotation.x, gameObject.transform.rotation.y, gameObject.transform.rotation.z, gameObject.transform.rotation.w);
-
-                    GameObject gun = Instantiate(newGun, posToInstantiate, rgt, gameObject.transform);
+                    GameObject gun = Instantiate(newGun, posToInstantiate, gameObject.transform.rotation, gameObject.transform);
 
                     playerGuns[i] = gun;
 
@@ -592,9 +590,7 @@ public class PlayerController : MonoBehaviour
                     if (playerGuns[i] == _equipedGun)
                     {
                         Destroy(_equipedGun);
-                        Quaternion rgt = new Quaternion(gameObject.transform.rotation.x, gameObject.transform.rotation.y, gameObject.transform.rotation.z, gameObject.transform.rotation.w);
-
-                        GameObject gun = Instantiate(newGun, posToInstantiate, rgt, gameObject.transform);
+                        GameObject gun = Instantiate(newGun, posToInstantiate, gameObject.transform.rotation, gameObject.transform);
 
                         playerGuns[i] = gun;
 
@@ -635,9 +631,7 @@ public class PlayerController : MonoBehaviour
             {
                 if (playerGuns[i] == null)
                 {
-                    Quaternion rgt = new Quaternion(gameObject.transform.rotation.x, gameObject.transform.rotation.y, gameObject.transform.rotation.z, gameObject.transform.rotation.w);
-
-                    GameObject gun = Instantiate(newGun, posToInstantiate, rgt, gameObject.transform);
+                    GameObject gun = Instantiate(newGun, posToInstantiate, gameObject.transform.rotation, gameObject.transform);
 
                     playerGuns[i] = gun;
 
@@ -665,9 +659,7 @@ public class PlayerController : MonoBehaviour
                     if (playerGuns[i] == _equipedGun)
                     {
                         Destroy(_equipedGun);
-                        Quaternion rgt = new Quaternion(gameObject.transform.rotation.x, gameObject.transform.rotation.y, gameObject.transform.rotation.z, gameObject.transform.rotation.w);
-
-                        GameObject gun = Instantiate(newGun, posToInstantiate, rgt, gameObject.transform);
+                        GameObject gun = Instantiate(newGun, posToInstantiate, gameObject.transform.rotation, gameObject.transform);
 
                         playerGuns[i] = gun;
 

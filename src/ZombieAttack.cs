@@ -77,8 +77,7 @@ public class ZombieAttack : MonoBehaviour
                         _zombieAnimator.SetTrigger("AttackTrigger");
                         if (gameObject.transform.parent.gameObject.GetComponent<ZombieController>().AnimationMidPoint)
                         {
-                            Quaternion a = new Quaternion(_transformShooting.rotation.x, _transformShooting.rotation.y, _transformShooting.rotation.z, _transformShooting.rotation.w);
-                            Instantiate(Projectile, _transformShooting.position, a).GetComponent<BulletBehaviourZombie>().SetBulletDamage(attackDamage);
+                            Instantiate(Projectile, _transformShooting.position, _transformShooting.rotation).GetComponent<BulletBehaviourZombie>().SetBulletDamage(attackDamage);
                             attacked = true;
                             _gunTimer.Reiniciar();
                             _gunTimer.Iniciar(attackTimer);

@@ -95,7 +95,7 @@ public class ZombieController : MonoBehaviour
                                 transform.LookAt(gameObject.transform.GetChild(0).transform.localPosition);
 
 
-                            _agent.SetDestination(new Vector3(player.x, player.y, player.z));
+                            _agent.SetDestination(player);
                         }
                         else
                             _agent.Stop();
@@ -114,7 +114,7 @@ public class ZombieController : MonoBehaviour
                                 if (hitInfo.distance > 15)
                                 {
                                     _agent.Resume();
-                                    _agent.SetDestination(new Vector3(player.x, player.y, player.z));
+                                    _agent.SetDestination(player);
                                     _canDoRangedAttack = false;
                                 }
                                 else
@@ -127,7 +127,7 @@ public class ZombieController : MonoBehaviour
                             }
                             else
                             {
-                                _agent.SetDestination(new Vector3(player.x, player.y, player.z));
+                                _agent.SetDestination(player);
                                 _agent.Resume();
                                 _canDoRangedAttack = false;
                             }
