@@ -3,7 +3,7 @@ using UnityEngine;
 public class CameraController : MonoBehaviour
 {
     private bool _teleportCamera;
-    private GameObject _playerGo;
+    private GameObject _gunPos;
     private GameObject gun;
     private PlayerController _playerController;
     private UpgradeGunScript _upgradeGunScript;
@@ -12,7 +12,7 @@ public class CameraController : MonoBehaviour
     void Start()
     {
         _upgradeGunScript = GameObject.Find("WeaponUpgrades").GetComponent<UpgradeGunScript>();
-        _playerGo = GameObject.FindGameObjectWithTag("Player").transform.Find("GunPos").gameObject;
+        _gunPos = GameObject.FindGameObjectWithTag("Player").transform.Find("GunPos").gameObject;
         _playerController = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
     }
 
@@ -22,14 +22,14 @@ public class CameraController : MonoBehaviour
         if (Time.timeScale >= 1 && _playerController.ReturnAliveState())
         {
             _teleportCamera = false;
-            var xDiff = gameObject.transform.position.x - _playerGo.transform.position.x;
+            var xDiff = gameObject.transform.position.x - _gunPos.transform.position.x;
 
             if (xDiff >= 0.25 || xDiff <= -0.25)
             {
-                Vector3 pos = new Vector3(_playerGo.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
+                Vector3 pos = new Vector3(_gunPos.transform.position.x, gameObject.transform.position.y, gameObject.transform.position.z);
                 gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, pos, 0.035f);
             }
-            float zDiff = _playerGo.transform.position.z - gameObject.transform.position.z;
+            float zDiff = _gunPos.transform.position.z - gameObject.transform.position.z;
 
             if (zDiff > 12)
             {

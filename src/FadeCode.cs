@@ -6,7 +6,7 @@ public class FadeCode : MonoBehaviour
 {
     UnityEngine.UI.Image img;
 
-    int typeOG;
+    int fadeType;
 
     bool start = false;
 
@@ -22,7 +22,7 @@ public class FadeCode : MonoBehaviour
     {
         if (start)
         {
-            if (typeOG == 0)
+            if (fadeType == 0)
             {
                 float a = img.color.a + Time.unscaledDeltaTime;
                 img.color = new Color(0f, 0f, 0f, a);
@@ -32,7 +32,7 @@ public class FadeCode : MonoBehaviour
                     SceneManager.LoadScene(sceneToLoad);
                 }
             }
-            else if (typeOG == 1)
+            else if (fadeType == 1)
             {
                 float a = img.color.a - Time.unscaledDeltaTime;
                 img.color = new Color(0f, 0f, 0f, a);
@@ -41,7 +41,7 @@ public class FadeCode : MonoBehaviour
                     start = false;
                 }
             }
-            else if (typeOG == 2)
+            else if (fadeType == 2)
             {
                 float a = img.color.a - Time.deltaTime;
                 img.color = new Color(0f, 0f, 0f, a);
@@ -50,7 +50,7 @@ public class FadeCode : MonoBehaviour
                     start = false;
                 }
             }
-            else if (typeOG == 3)
+            else if (fadeType == 3)
             {
                 float a = img.color.a + Time.deltaTime;
                 img.color = new Color(0f, 0f, 0f, a);
@@ -67,7 +67,7 @@ public class FadeCode : MonoBehaviour
     public void startFadeTransition(int type, int SceneToLoad)
     {
         start = true;
-        typeOG = type;
+        fadeType = type;
         sceneToLoad = SceneToLoad;
     }
 

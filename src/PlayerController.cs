@@ -454,12 +454,12 @@ public class PlayerController : MonoBehaviour
 
                     for (int i = 0; i < _positionToRest.Length; i++)
                     {
-                        Vector3 temp = _positionToRest[i].transform.position - gameObject.transform.position;
+                        Vector3 direction = _positionToRest[i].transform.position - gameObject.transform.position;
 
                         RaycastHit hit;
-                        if (Physics.Raycast(gameObject.transform.position, temp,  out hit, Mathf.Infinity, layerMaskToRest, QueryTriggerInteraction.Collide))
+                        if (Physics.Raycast(gameObject.transform.position, direction,  out hit, Mathf.Infinity, layerMaskToRest, QueryTriggerInteraction.Collide))
                         {
-                            Debug.DrawRay(gameObject.transform.position, temp, Color.cyan, 1000f);
+                            Debug.DrawRay(gameObject.transform.position, direction, Color.cyan, 1000f);
                             dis[i] = hit.distance;
                             Debug.DrawRay(hit.point, Vector3.up, Color.red, 1000f);
                         }

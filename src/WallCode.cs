@@ -3,7 +3,7 @@ using UnityEngine;
 public class WallCode : MonoBehaviour
 {
     public float Health;
-    float _maxHelth;
+    float _maxHealth;
 
     public bool UnderAttack;
     public int GainPerPlankFixed;
@@ -23,13 +23,13 @@ public class WallCode : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        _maxHelth = Health;
-        Transform TransformShootingPoints = gameObject.transform.Find("Planks");
+        _maxHealth = Health;
+        Transform planksTransform = gameObject.transform.Find("Planks");
 
-        planks = new GameObject[TransformShootingPoints.childCount];
-        for (int i = 0; i < TransformShootingPoints.childCount; ++i)
+        planks = new GameObject[planksTransform.childCount];
+        for (int i = 0; i < planksTransform.childCount; ++i)
         {
-            planks[i] = TransformShootingPoints.transform.GetChild(i).gameObject;
+            planks[i] = planksTransform.transform.GetChild(i).gameObject;
         }
 
         _playerController = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
@@ -42,7 +42,7 @@ public class WallCode : MonoBehaviour
 
     private void Update()
     {
-        for(int i = 0;  i < _maxHelth; ++i)
+        for(int i = 0;  i < _maxHealth; ++i)
         {
             if(i >= Health)
             {
@@ -81,7 +81,7 @@ public class WallCode : MonoBehaviour
                                 timerIniciado = true;
                             }
                         
-                            if (Health < _maxHelth)
+                            if (Health < _maxHealth)
                             {
                                 if(_gunTimer.Sinalizar())
                                 {
@@ -126,7 +126,7 @@ public class WallCode : MonoBehaviour
         {
             playerInteracting = true;
 
-            if (Health < _maxHelth)
+            if (Health < _maxHealth)
                 _playerController.SetNewWarningText(true, wallFix);
         }
     }
@@ -149,7 +149,7 @@ public class WallCode : MonoBehaviour
         {
             playerInteracting = true;
 
-            if (Health < _maxHelth)
+            if (Health < _maxHealth)
                 _playerController.SetNewWarningText(true, wallFix);
         }
     }
@@ -183,7 +183,7 @@ public class WallCode : MonoBehaviour
         Health += 1;
         _gunTimer.Reiniciar();
         timerIniciado = false;
-        if(Health >= _maxHelth)
+        if(Health >= _maxHealth)
             _playerController.SetNewWarningText(false, wallFix);
     }
 }

@@ -9,7 +9,7 @@ public class ZombieAttack : MonoBehaviour
     bool _touchingPlayer;
     bool _touchingWall;
 
-    GameObject _playerBeingAttacked;
+    GameObject _objectBeingAttacked;
     GunTimer _gunTimer;
 
     public bool interactingWithWall;
@@ -52,7 +52,7 @@ public class ZombieAttack : MonoBehaviour
                     _zombieAnimator.SetTrigger("AttackTrigger");
                     Debug.Log("ATTACKED: " + attacked);
                     if (_touchingPlayer)
-                        _playerBeingAttacked.GetComponent<PlayerController>().MinusHP(attackDamage);
+                        _objectBeingAttacked.GetComponent<PlayerController>().MinusHP(attackDamage);
                     attacked = true;
                     _gunTimer.Reiniciar();
                     _gunTimer.Iniciar(attackTimer);
@@ -99,11 +99,11 @@ public class ZombieAttack : MonoBehaviour
         {
             if (!attacked)
             {
-                if (_playerBeingAttacked.gameObject.CompareTag("EntryWall"))
+                if (_objectBeingAttacked.gameObject.CompareTag("EntryWall"))
                 {
-                    if (_playerBeingAttacked.GetComponent<WallCode>().Health > 0)
+                    if (_objectBeingAttacked.GetComponent<WallCode>().Health > 0)
                     {
-                        _playerBeingAttacked.GetComponent<WallCode>().TakeDamage(attackDamage);
+                        _objectBeingAttacked.GetComponent<WallCode>().TakeDamage(attackDamage);
                     }
                     else
                         interactingWithWall = true;
@@ -120,8 +120,8 @@ public class ZombieAttack : MonoBehaviour
             }
         }
 
-        if(interactingWithWall == true && _playerBeingAttacked.GetComponent<WallCode>())
-        _playerBeingAttacked.GetComponent<WallCode>().EnterZone(gameObject.transform.parent.gameObject);
+        if(interactingWithWall == true && _objectBeingAttacked.GetComponent<WallCode>())
+        _objectBeingAttacked.GetComponent<WallCode>().EnterZone(gameObject.transform.parent.gameObject);
 
 
     }
@@ -131,14 +131,14 @@ public class ZombieAttack : MonoBehaviour
         if (other.gameObject.CompareTag("Player"))
         {
             _touchingPlayer = true;
-            _playerBeingAttacked = other.gameObject;
+            _objectBeingAttacked = other.gameObject;
         }
         if (other.gameObject.CompareTag("EntryWall"))
         {
             if(gameObject.transform.parent.gameObject.GetComponent<ZombieController>().following.tag != "Player")
             {
                 _touchingWall = true;
-                _playerBeingAttacked = other.gameObject;
+                _objectBeingAttacked = other.gameObject;
 
             }
         }

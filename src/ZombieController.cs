@@ -79,7 +79,7 @@ public class ZombieController : MonoBehaviour
                         if (!gameObject.transform.GetChild(0).gameObject.GetComponent<ZombieAttack>().returnTouchingPlayerBool())
                         {
                             _agent.isStopped = false;
-                            Vector3 player = _target.transform.position;
+                            Vector3 playerPosition = _target.transform.position;
                             Vector3 direction = _target.transform.position - gameObject.transform.position;
 
                             RaycastHit hitInfo;
@@ -95,14 +95,14 @@ public class ZombieController : MonoBehaviour
                                 transform.LookAt(gameObject.transform.GetChild(0).transform.localPosition);
 
 
-                            _agent.SetDestination(player);
+                            _agent.SetDestination(playerPosition);
                         }
                         else
                             _agent.Stop();
                     }
                     else if (ZombieType == 1)
                     {
-                        Vector3 player = _target.transform.position;
+                        Vector3 playerPosition = _target.transform.position;
                         Vector3 direction = _target.transform.position - gameObject.transform.position;
 
                         RaycastHit hitInfo;
@@ -114,7 +114,7 @@ public class ZombieController : MonoBehaviour
                                 if (hitInfo.distance > 15)
                                 {
                                     _agent.Resume();
-                                    _agent.SetDestination(player);
+                                    _agent.SetDestination(playerPosition);
                                     _canDoRangedAttack = false;
                                 }
                                 else
@@ -127,7 +127,7 @@ public class ZombieController : MonoBehaviour
                             }
                             else
                             {
-                                _agent.SetDestination(player);
+                                _agent.SetDestination(playerPosition);
                                 _agent.Resume();
                                 _canDoRangedAttack = false;
                             }
