@@ -86,11 +86,11 @@ public class MenuController : MonoBehaviour
     public void SearchAndChangeButton(bool ValueToChangeTo)
     {
         GameObject[] arrayButton = GameObject.FindGameObjectsWithTag("Button");
-        Button[] arrayButton2 = new Button[arrayButton.Length];
-        for (int i = 0; i < arrayButton2.Length; i++)
+        Button[] buttons = new Button[arrayButton.Length];
+        for (int i = 0; i < buttons.Length; i++)
         {
-            arrayButton2[i] = arrayButton[i].GetComponent<Button>();
-            arrayButton2[i].interactable = ValueToChangeTo;
+            buttons[i] = arrayButton[i].GetComponent<Button>();
+            buttons[i].interactable = ValueToChangeTo;
         }
     }
 
@@ -99,20 +99,20 @@ public class MenuController : MonoBehaviour
         GameObject[] arrayToggle = GameObject.FindGameObjectsWithTag("Toggle");
         GameObject[] arrayInputField = GameObject.FindGameObjectsWithTag("InputField");
 
-        Toggle[] arrayToggle2 = new Toggle[arrayToggle.Length];
-        InputField[] arrayInputField2;
+        Toggle[] toggles = new Toggle[arrayToggle.Length];
+        InputField[] inputFields;
 
-        for (int i = 0; i < arrayToggle2.Length; i++)
+        for (int i = 0; i < toggles.Length; i++)
         {
-            arrayToggle2[i] = arrayToggle[i].GetComponent<Toggle>();
-            arrayToggle2[i].interactable = ValueToChangeTo;
+            toggles[i] = arrayToggle[i].GetComponent<Toggle>();
+            toggles[i].interactable = ValueToChangeTo;
         }
 
-        arrayInputField2 = new InputField[arrayInputField.Length];
-        for (int i = 0; i < arrayInputField2.Length; i++)
+        inputFields = new InputField[arrayInputField.Length];
+        for (int i = 0; i < inputFields.Length; i++)
         {
-            arrayInputField2[i] = arrayInputField[i].GetComponent<InputField>();
-            arrayInputField2[i].interactable = ValueToChangeTo;
+            inputFields[i] = arrayInputField[i].GetComponent<InputField>();
+            inputFields[i].interactable = ValueToChangeTo;
         }
     }
 }

@@ -6,7 +6,7 @@ public class RandomWeaponCrate : MonoBehaviour
 
     public int moneyCost;
     private string weaponText;
-    private string weaponText2;
+    private string tradeWeaponText;
 
     public GameObject[] Gun;
 
@@ -21,7 +21,7 @@ public class RandomWeaponCrate : MonoBehaviour
         _playerController = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
 
         weaponText = "PRESS 'E' TO BUY A RANDOM GUN FOR " + moneyCost + " POINTS!";
-        weaponText2 = "PRESS 'E' TO TRADE YOUR EQUIPPED GUN TO GET A RANDOM ONE FOR " + moneyCost + " POINTS";
+        tradeWeaponText = "PRESS 'E' TO TRADE YOUR EQUIPPED GUN TO GET A RANDOM ONE FOR " + moneyCost + " POINTS";
 
     }
 
@@ -73,7 +73,7 @@ public class RandomWeaponCrate : MonoBehaviour
                             if (_playerController.returnAllGunSlotsOccupation())
                             {
 
-                                _playerController.SetNewWarningText(true, weaponText2);
+                                _playerController.SetNewWarningText(true, tradeWeaponText);
 
                             }
                             else
@@ -113,7 +113,7 @@ public class RandomWeaponCrate : MonoBehaviour
             if (_playerController.returnAllGunSlotsOccupation())
             {
 
-                TextToChange = weaponText2;
+                TextToChange = tradeWeaponText;
 
             }
             else

@@ -14,7 +14,7 @@ public class WeaponCrate : MonoBehaviour
     bool _canInteract;
 
     string weaponText;
-    string weaponText2;
+    string tradeWeaponText;
 
     public GameObject Gun;
 
@@ -24,7 +24,7 @@ public class WeaponCrate : MonoBehaviour
         // Both prompts are built once here, so later changes to moneyCost or Gun do not appear in
         // the text.
         weaponText = "PRESS ``E`` TO BUY "+ Gun.gameObject.name + " FOR " + moneyCost + " POINTS!";
-        weaponText2 = "PRESS ``E`` TO BUY AND TRADE YOUR EQUIPPED GUN TO GET A " + Gun.gameObject.name + " FOR " + moneyCost + " POINTS";
+        tradeWeaponText = "PRESS ``E`` TO BUY AND TRADE YOUR EQUIPPED GUN TO GET A " + Gun.gameObject.name + " FOR " + moneyCost + " POINTS";
     }
 
     void Update()
@@ -65,7 +65,7 @@ public class WeaponCrate : MonoBehaviour
             // is used.
             if(_playerController.returnAllGunSlotsOccupation())
             {
-                writenText = weaponText2;
+                writenText = tradeWeaponText;
             }
             else
             {
@@ -85,7 +85,7 @@ public class WeaponCrate : MonoBehaviour
 
             if(_playerController.returnAllGunSlotsOccupation())
             {
-                writenText = weaponText2;
+                writenText = tradeWeaponText;
             }
             else
             {
