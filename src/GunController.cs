@@ -411,8 +411,6 @@ public class GunController : MonoBehaviour {
                     _currentAmmo -= 1;
                 }
 
-                if (_gunTimer.Sinalizar()) _shot = false;
-
             }
             else if (!_reload)
             {
